@@ -310,6 +310,10 @@ namespace ModernUI
                 comPort.RtsEnable = true;
 
                 comPort.Open();
+                // Mono never raises DataReceived, so there a background thread hands arriving
+                // bytes to the same handler for as long as the port is open.
+                if (Type.GetType("Mono.Runtime") != null)
+                    new System.Threading.Thread(pollPort) { IsBackground = true }.Start();
                 return true;
             }
             catch (Exception)
@@ -318,6 +322,20 @@ namespace ModernUI
             }
         }
 
+
+        private void pollPort()
+        {
+            try
+            {
+                while (comPort.IsOpen)
+                {
+                    if (comPort.BytesToRead > 0)
+                        comPort_DataReceived(comPort, null);
+                    System.Threading.Thread.Sleep(10);
+                }
+            }
+            catch (Exception) { }
+        }
 
         public bool ClosePort()
         {

@@ -104,7 +104,9 @@ namespace ModernUI
         {
             cboPortName = Convert.ToString(inputPortName);
             ModernUI.Properties.Settings.Default.PortName = cboPortName;
-            ConfigurationManager.AppSettings.Set("Port", inputPortName.ToString());
+            // Mono's AppSettings are read-only and throw here; the port name is stored above.
+            try { ConfigurationManager.AppSettings.Set("Port", inputPortName.ToString()); }
+            catch (NotSupportedException) { }
         }
 
         public void loadcboProductName(Object inputProductName)
@@ -510,7 +512,7 @@ namespace ModernUI
                         xmlErrorHandling("Ask", elementCount + 1, buttonNames[i]);
                         return true;
                     }
-                    else if (xmlInputStream.GetAttribute("Ask").ToString().Length > 100 && mapCommand == "")
+                    else if (mapCommand == "" && xmlInputStream.GetAttribute("Ask").ToString().Length > 100)
                     {
                         msg.load("Please check your " + cboProductName + " XML file's format", "The Ask Command that you specified for the " + (elementCount + 1) + switchSuperscript(elementCount + 1) + buttonNames[i] + " element has exceeded the maximum character length of 100", true);
                         return true;
