@@ -10,6 +10,7 @@ page that has a Command), starting at "0". Every line it receives ends in a carr
 - when MapSupport contains "MAP", a line equal to it is answered with one such line per element;
 - a line that starts with an element's Command sets that element's value to the rest of the line;
 - any other line gets no reply.
+Each received line is printed on standard output.
 """
 import os
 import signal
@@ -56,6 +57,7 @@ def main():
             pending += os.read(master, 1024)
             while b"\r" in pending:
                 line, pending = pending.split(b"\r", 1)
+                print(line.decode("latin-1"), flush=True)
                 reply = answer(line.decode("latin-1").strip(), elements, values, map_command)
                 if reply:
                     os.write(master, reply.encode("latin-1"))
