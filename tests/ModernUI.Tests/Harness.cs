@@ -22,6 +22,7 @@ sealed class Device : IDisposable
 
     public Device(string product)
     {
+        File.Delete(Port);
         var info = new ProcessStartInfo("python3", "device.py A" + product + ".xml " + Port)
         { UseShellExecute = false, RedirectStandardOutput = true };
         process = Process.Start(info);
@@ -48,6 +49,7 @@ sealed class Device : IDisposable
     {
         if (!process.HasExited) process.Kill();
         process.WaitForExit();
+        File.Delete(Port);
     }
 }
 
@@ -133,7 +135,7 @@ sealed class App : IDisposable
         return Find<T>(root, c => c.Name == name);
     }
 
-    public SecondPage Page { get { return Application.OpenForms.OfType<SecondPage>().FirstOrDefault(); } }
+    public SecondPage Page { get { return Application.OpenForms.OfType<SecondPage>().LastOrDefault(p => !p.IsDisposed); } }
 
     public string Display { get { return Find<RichTextBox>(Page, "rtbDisplay").Text; } }
 
@@ -182,7 +184,8 @@ sealed class App : IDisposable
     public void Dispose()
     {
         foreach (Form form in Application.OpenForms.Cast<Form>().ToArray()) form.Close();
-        Until(() => Application.OpenForms.Count == 0, 10000);
+        Until(() => Application.OpenForms.Cast<Form>().All(f => f.IsDisposed), 10000);
+        foreach (Form form in Application.OpenForms.Cast<Form>().ToArray()) form.Dispose();
         watcher.Dispose();
         if (Device != null) Device.Dispose();
     }
