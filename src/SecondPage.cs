@@ -2643,7 +2643,7 @@ namespace ModernUI
          */
         private void GalritroLogoClick(Object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.vendor.example/");
+            openAddress("http://www.vendor.example/");
         }
 
         /*
@@ -2705,10 +2705,22 @@ namespace ModernUI
             // Labels containing "http:" open the main site. Any other clickable label opens the
             // manuals link with the stored pdf path appended.
             if(clicked.Text.IndexOf("http:") > -1)
-            System.Diagnostics.Process.Start("http://www.vendor.example/");
+            openAddress("http://www.vendor.example/");
             else 
-            System.Diagnostics.Process.Start("http://www.vendor.example/media/manuals" + pdfHelpAddress);
+            openAddress("http://www.vendor.example/media/manuals" + pdfHelpAddress);
 
+        }
+
+        /// <summary>
+        /// Mono's shell execute cannot open an address here, so under Mono xdg-open is started
+        /// with it.
+        /// </summary>
+        private void openAddress(String address)
+        {
+            if (Type.GetType("Mono.Runtime") != null)
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdg-open", address) { UseShellExecute = false });
+            else
+                System.Diagnostics.Process.Start(address);
         }
 
         /*
