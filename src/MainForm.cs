@@ -1,5 +1,4 @@
 using System;
-using System.Configuration;
 using System.Xml;
 using ModernUI.Properties;
 
@@ -29,12 +28,9 @@ namespace ModernUI
             foreach (XmlNode product in xmlDoc.SelectNodes("AProductName/Product/*"))
             {
                 String pname = product.Attributes[0].Value;
-                foreach (SettingsProperty currentproperty in Settings.Default.Properties)
+                if (Settings.Default.Properties["A" + pname] != null && (string)Settings.Default["A" + pname] == "1")
                 {
-                    if (currentproperty.Name == "A" + pname && (string)Settings.Default[currentproperty.Name] == "1")
-                    {
-                        cboProductName.Items.Add(pname);
-                    }
+                    cboProductName.Items.Add(pname);
                 }
             }
             if (cboProductName.Items.Contains(Settings.Default.ProductName))
