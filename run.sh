@@ -12,4 +12,4 @@ device=$!
 trap 'kill $device' EXIT
 echo "Device stand-in for $product: type $port as the port in the main window"
 cd src/bin/Debug/net48
-LD_PRELOAD="$PWD/ptyserial.so" MONO_IOMAP=all mono ModernUI.exe
+LD_PRELOAD="$PWD/ptyserial.so" mono ModernUI.exe

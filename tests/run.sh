@@ -3,4 +3,4 @@
 set -e
 cd "$(dirname "$0")/.."
 gcc -shared -fPIC -o tests/ptyserial.so stubs/ptyserial.c -ldl
-LD_PRELOAD="$PWD/tests/ptyserial.so" MONO_IOMAP=all dotnet test tests/ModernUI.Tests -nologo
+LD_PRELOAD="$PWD/tests/ptyserial.so" dotnet test tests/ModernUI.Tests -nologo

@@ -26,6 +26,9 @@ namespace MetroFramework.Controls
     {
         public bool UseCustomForeColor { get; set; }
         public MetroLabelMode LabelMode { get; set; }
+
+        // Keeps the background of what it sits on: a set back colour is not used.
+        public override Color BackColor { get { return Color.Transparent; } set { } }
     }
 
     public class MetroPanel : Panel

@@ -130,10 +130,12 @@ public class ConfigFileTests
             {
                 var page = app.Open("DemoMeter");
                 App.ClickOn(App.Find<MetroLabel>(page, l => l.Text == "Help (Adobe pdf)"));
+                Assert.True(App.Until(() => File.Exists(log) && File.ReadAllLines(log).Length == 1, 10000));
                 App.ClickOn(App.Find<MetroLabel>(page, l => l.Text == "http://www.galritro.com"));
+                Assert.True(App.Until(() => File.ReadAllLines(log).Length == 2, 10000));
                 App.ClickOn(App.Find<PictureBox>(page, "GalritroLogo"));
+                Assert.True(App.Until(() => File.ReadAllLines(log).Length == 3, 10000));
 
-                Assert.True(App.Until(() => File.Exists(log) && File.ReadAllLines(log).Length == 3, 10000));
                 Assert.Equal(new[] { "http://www.vendor.example/media/manuals/demometer-manual.pdf", "http://www.vendor.example/", "http://www.vendor.example/" },
                     File.ReadAllLines(log));
             }
