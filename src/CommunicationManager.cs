@@ -235,7 +235,7 @@ namespace ModernUI
         /// <summary>
         /// In hex mode at most length - 1 bytes are printed, because num starts at 1 and the loop
         /// stops once it passes length; for length 3 only the first two bytes come out. Text mode
-        /// ignores length and converts the whole array, zeros included.
+        /// converts the first length bytes.
         /// </summary>
         private string ByteArrayToString(byte[] comByte, bool displayAsHex, int length)
         {
@@ -251,6 +251,8 @@ namespace ModernUI
                 //convert the byte to a string and add it to the string
                 if (!displayAsHex)
                 {
+                    if (num++ > length)
+                        break;
                     returnString.Append((char)singleByte);
                 }else{
                     returnMessage = string.Format("{0:X2}", singleByte);
@@ -272,8 +274,9 @@ namespace ModernUI
         {
             // The receive event runs on a serial port worker thread, so LastCmd and cmdEvent are
             // handled on the window's UI thread; this needs a display window whose handle already
-            // exists.
-            _displayWindow.Invoke(new EventHandler(delegate
+            // exists. It is posted, not waited for, so closing the port from the UI thread cannot
+            // wait on a receive thread that waits on the UI thread.
+            _displayWindow.BeginInvoke(new EventHandler(delegate
             {
                 _lastCmd = msg;
                 if (type == MessageType.Incoming)

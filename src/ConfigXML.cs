@@ -144,6 +144,7 @@ namespace ModernUI
             xmlDoc.XmlResolver = null;
             FileStream filestream = new FileStream("AProductName.xml", FileMode.Open, FileAccess.Read, FileShare.Read);
             xmlDoc.Load(filestream);
+            filestream.Close();
 
             for (int i = 0; i < maxProductNumber; i++)
             {

@@ -28,6 +28,8 @@ namespace ModernUI
         bool emptyResposnse = false;
         public bool programAll = true;
         bool suspendEvent = false;
+        // One tooltip for all bitmap numerics, so a value change replaces the text it shows.
+        System.Windows.Forms.ToolTip toolTip = new System.Windows.Forms.ToolTip();
 
         messageHandler msg = new messageHandler();
         private MainForm _owner;
@@ -810,7 +812,7 @@ namespace ModernUI
                         isError = addButtonsToList(xmlInputStream);
 
                         //Extract the configuration commands
-                        isError = storeGeneralConfigurationCommands(xmlInputStream);
+                        isError = storeGeneralConfigurationCommands(xmlInputStream) || isError;
 
                         for (int i = 0; i < buttonNames.Count; i++)
                         {
@@ -859,28 +861,28 @@ namespace ModernUI
                                     {
                                         attribute = xmlInputStream.GetAttribute("Type");
 
-                                        isError = validateCompulsoryAttributeValues(xmlInputStream, attribute, elementCount, i);
+                                        isError = validateCompulsoryAttributeValues(xmlInputStream, attribute, elementCount, i) || isError;
 
                                         //Determines Type of Product Control
                                         if (attribute.ToLower() == "text box")
                                         {
                                             elementCount += 1;
                                             initializeTextBox(xmlInputStream, tmpLocationX2, tmpLocationX);
-                                            isError = validatingTextBoxAttributes(xmlInputStream, elementCount, i);
+                                            isError = validatingTextBoxAttributes(xmlInputStream, elementCount, i) || isError;
                                             myPanel.Controls.Add(textList[textList.Count - 1]);
                                         }
                                         else if (attribute.ToLower() == "combo box")
                                         {
                                             elementCount += 1;
                                             initializeComboBox(xmlInputStream, tmpLocationX2, tmpLocationX);
-                                            isError = validatingComboBoxAttributes(xmlInputStream, elementCount, i);
+                                            isError = validatingComboBoxAttributes(xmlInputStream, elementCount, i) || isError;
                                             myPanel.Controls.Add(comboList[comboList.Count - 1]);
                                         }
                                         else if (attribute.ToLower() == "numeric")
                                         {
                                             elementCount += 1;
                                             initializeNumericUpDown(xmlInputStream, tmpLocationX2, tmpLocationX);
-                                            isError = validatingNumericUpDown(xmlInputStream, elementCount, i);
+                                            isError = validatingNumericUpDown(xmlInputStream, elementCount, i) || isError;
                                             myPanel.Controls.Add(numericList[numericList.Count - 1]);
                                         }
                                         //Toggle Button
@@ -1434,6 +1436,7 @@ namespace ModernUI
                 case ProgMode.TextBox:                   
                     try
                     {
+                        if (!colorRed) throw new FormatException(Response);
                         textList[GlobalIndex].Text = Response;
                         textList[GlobalIndex].ResetBackColor();
                     }
@@ -2026,7 +2029,6 @@ namespace ModernUI
 
             if (emptyResposnse == false)
             {
-                MessageBox.Show("hey 2");
                 validateButton();
             }
 
@@ -2073,7 +2075,6 @@ namespace ModernUI
               
             if (emptyResposnse == false)
             {
-                MessageBox.Show("hey 1");
                 validateButton();
             }
             
@@ -2111,7 +2112,7 @@ namespace ModernUI
             bool stopProcessTrigger = false;
             bool sendRequest = true;
             String previousCommand = null;
-            emptyResposnse = true;
+            emptyResposnse = false;
 
             List<String> method = new List<String>();
             List<String> askCommand = new List<String>();
@@ -2188,10 +2189,11 @@ namespace ModernUI
 
                         // The "Sent:" line is logged only on the first try of a command, so
                         // retries do not repeat it in the display.
+                        String sentCommand = askCommand[GlobalIndex];
                         if (rtbDisplay.InvokeRequired && counter2 == 0)
                         {
-                            rtbDisplay.BeginInvoke(new Action(() => rtbDisplay.AppendText("Sent: " + askCommand[GlobalIndex] + "\n")));
-                            rtbDisplay.BeginInvoke(new Action(() => rtbDisplay.Find(askCommand[GlobalIndex])));
+                            rtbDisplay.BeginInvoke(new Action(() => rtbDisplay.AppendText("Sent: " + sentCommand + "\n")));
+                            rtbDisplay.BeginInvoke(new Action(() => rtbDisplay.Find(sentCommand)));
                             rtbDisplay.BeginInvoke(new Action(() => rtbDisplay.SelectionColor = Color.DarkBlue));
                         }
 
@@ -2582,7 +2584,10 @@ namespace ModernUI
 
                     if (triggeredProgramProcess)
                     {
-                        threadArray[1].Join();
+                        // The worker may be waiting in Invoke for this thread, so messages keep
+                        // being handled while it finishes.
+                        while (!threadArray[1].Join(10))
+                            Application.DoEvents();
                     }
                 }
                 comm.ClosePort();
@@ -2730,7 +2735,6 @@ namespace ModernUI
         {
             // Builds an on/off tooltip for numerics whose name contains "bitmap" and "analog" or
             // "digital"; other numerics get nothing.
-            System.Windows.Forms.ToolTip toolTip = new System.Windows.Forms.ToolTip();
             String tempString = myNumeric.Name;
             if (tempString.ToLower().IndexOf("bitmap") != -1)
             {

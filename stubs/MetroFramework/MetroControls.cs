@@ -31,8 +31,10 @@ namespace MetroFramework.Controls
         public override Color BackColor { get { return Color.Transparent; } set { } }
     }
 
+    // Light style: white, so a control on it whose back colour is reset shows Window again.
     public class MetroPanel : Panel
     {
+        public MetroPanel() { BackColor = SystemColors.Window; }
     }
 
     public class MetroToggle : CheckBox
@@ -41,6 +43,15 @@ namespace MetroFramework.Controls
         public bool UseCustomBackColor { get; set; }
 
         public MetroToggle() { Text = "Off"; }
+
+        // Light style: drawn on opaque white until a back colour is set.
+        Color backColor = Color.Empty;
+        public override Color BackColor
+        {
+            get { return backColor.IsEmpty ? Color.FromArgb(255, 255, 255) : backColor; }
+            set { backColor = value; base.BackColor = value; }
+        }
+        public override void ResetBackColor() { BackColor = Color.Empty; }
 
         protected override void OnCheckedChanged(EventArgs e)
         {

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MetroFramework.Controls;
 using ModernUI;
@@ -11,6 +12,11 @@ public class PageTests
     static string[] SetsSince(Device device, int count)
     {
         return device.Received.Skip(count).Where(l => l.Contains("=")).ToArray();
+    }
+
+    static CommunicationManager Comm(SecondPage page)
+    {
+        return (CommunicationManager)typeof(SecondPage).GetField("comm", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page);
     }
 
     [Fact]
@@ -47,6 +53,34 @@ public class PageTests
             Assert.Equal(42.5m, App.Find<NumericUpDown>(page, "Offset").Value);
             Assert.True(App.Find<MetroToggle>(page, "Enable").Checked);
             Assert.Equal(5m, App.Find<NumericUpDown>(page, "Analog Bitmap").Value);
+            Assert.Equal("ENAB=1\r", Comm(page).LastCmd);
+            Assert.DoesNotContain("invalid response", app.AllMessages);
+
+            app.Device.Send("BAUD=99");
+            app.Click("buttonRead");
+            Assert.True(App.Until(() => app.AllMessages.Contains("Main / Baud Rate\n\nThe above elements received an invalid response")), app.AllMessages);
+        }
+    }
+
+    [Fact]
+    public void ClosingThePageWhileProgrammingEndsTheWorker()
+    {
+        using (var app = new App("DemoMeter"))
+        {
+            var page = app.Open("DemoMeter");
+            app.Read();
+            // Closes the page while the worker goes on to the next element after the first reply.
+            bool closed = false;
+            Comm(page).cmdEvent += (comm, e) =>
+            {
+                if (closed) return;
+                closed = true;
+                System.Threading.Thread.Sleep(200);
+                page.Close();
+            };
+            app.Click("buttonProgram");
+
+            Assert.True(App.Until(() => page.IsDisposed, 20000));
         }
     }
 
