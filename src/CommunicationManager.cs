@@ -284,7 +284,9 @@ namespace ModernUI
                     _lastCmd = msg;
                     if (cmdEvent != null)
                     {
-                        cmdEvent(this, cmdEventArgs);
+                        // Ignored as it was when the receive thread waited here and caught it.
+                        try { cmdEvent(this, cmdEventArgs); }
+                        catch (Exception) { }
                     }
                 }
                 
