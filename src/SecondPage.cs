@@ -25,7 +25,7 @@ namespace ModernUI
         bool triggeredReadProcess = false;
         bool triggeredProgramProcess = false;
         bool triggeredMapProcess = false;
-        bool emptyResposnse = false;
+        bool emptyResponse = false;
         public bool programAll = true;
         bool suspendEvent = false;
         // One tooltip for all bitmap numerics, so a value change replaces the text it shows.
@@ -2027,7 +2027,7 @@ namespace ModernUI
             _progMode = ProgMode.None;
             _validationMode = ValidationMode.None;
 
-            if (emptyResposnse == false)
+            if (emptyResponse == false)
             {
                 validateButton();
             }
@@ -2073,7 +2073,7 @@ namespace ModernUI
             _progMode = ProgMode.None;
             _validationMode = ValidationMode.None;
               
-            if (emptyResposnse == false)
+            if (emptyResponse == false)
             {
                 validateButton();
             }
@@ -2112,7 +2112,7 @@ namespace ModernUI
             bool stopProcessTrigger = false;
             bool sendRequest = true;
             String previousCommand = null;
-            emptyResposnse = false;
+            emptyResponse = false;
 
             List<String> method = new List<String>();
             List<String> askCommand = new List<String>();
@@ -2210,7 +2210,7 @@ namespace ModernUI
                 if (counter > 100000)
                 {
                    
-                    emptyResposnse = true;
+                    emptyResponse = true;
                     //When no validation, just program all
                     if (_validationMode == ValidationMode.None)
                     {
