@@ -789,11 +789,11 @@ namespace ModernUI
             //Boolean used to determine move to third column
             bool checkThirdColumn = false;
             bool isError = false;
-            int tmpLocationX = 0;
-            int tmpLocationX2 = 180;
+            int tmpLocationY = 0;
+            int controlLocationX = 180;
             int elementCount = 0;
             int widestPage = 0;
-            int fileExtentionPoint = 20;
+            int labelLocationX = 20;
             // The file is looked up by a relative path as "A" plus the product name plus ".xml".
             xmlAddress = ("A" + cboProductName) + ".xml";
             try
@@ -819,10 +819,10 @@ namespace ModernUI
                             if (xmlInputStream.Name == buttonNames[i])
                             {
                                 elementCount = 0;
-                                tmpLocationX = 0;
-                                tmpLocationX2 = 180;
+                                tmpLocationY = 0;
+                                controlLocationX = 180;
                                 checkThirdColumn = false;
-                                fileExtentionPoint = 20;
+                                labelLocationX = 20;
                                 buttonToLoad = buttonNames[i].ToString();
 
                                 GroupBox myGroupBox = new GroupBox
@@ -867,21 +867,21 @@ namespace ModernUI
                                         if (attribute.ToLower() == "text box")
                                         {
                                             elementCount += 1;
-                                            initializeTextBox(xmlInputStream, tmpLocationX2, tmpLocationX);
+                                            initializeTextBox(xmlInputStream, controlLocationX, tmpLocationY);
                                             isError = validatingTextBoxAttributes(xmlInputStream, elementCount, i) || isError;
                                             myPanel.Controls.Add(textList[textList.Count - 1]);
                                         }
                                         else if (attribute.ToLower() == "combo box")
                                         {
                                             elementCount += 1;
-                                            initializeComboBox(xmlInputStream, tmpLocationX2, tmpLocationX);
+                                            initializeComboBox(xmlInputStream, controlLocationX, tmpLocationY);
                                             isError = validatingComboBoxAttributes(xmlInputStream, elementCount, i) || isError;
                                             myPanel.Controls.Add(comboList[comboList.Count - 1]);
                                         }
                                         else if (attribute.ToLower() == "numeric")
                                         {
                                             elementCount += 1;
-                                            initializeNumericUpDown(xmlInputStream, tmpLocationX2, tmpLocationX);
+                                            initializeNumericUpDown(xmlInputStream, controlLocationX, tmpLocationY);
                                             isError = validatingNumericUpDown(xmlInputStream, elementCount, i) || isError;
                                             myPanel.Controls.Add(numericList[numericList.Count - 1]);
                                         }
@@ -889,7 +889,7 @@ namespace ModernUI
                                         else if (attribute.ToLower() == "toggle")
                                         {
                                             elementCount += 1;
-                                            initializeToggleBox(xmlInputStream, tmpLocationX2, tmpLocationX);
+                                            initializeToggleBox(xmlInputStream, controlLocationX, tmpLocationY);
                                             myPanel.Controls.Add(toggleList[toggleList.Count - 1]);
 
                                         }
@@ -916,7 +916,7 @@ namespace ModernUI
                                         MetroLabel myLabel = new MetroLabel
                                         {
                                             Text = xmlInputStream.GetAttribute("Name").ToString(),
-                                            Location = new System.Drawing.Point(fileExtentionPoint, tmpLocationX),
+                                            Location = new System.Drawing.Point(labelLocationX, tmpLocationY),
                                             AutoSize = true,
                                         };
                                         // Only on pages whose name contains "Help" do labels
@@ -954,16 +954,16 @@ namespace ModernUI
 
                                         myPanel.Controls.Add(myLabel);
 
-                                        //Changes this.tmpLocation for the next UI Control
-                                        tmpLocationX += 25;
+                                        //Changes tmpLocationY for the next UI Control
+                                        tmpLocationY += 25;
 
                                         //Once more than twelve elements are populated, move to the next column
                                         if (elementCount > 12 && !checkThirdColumn)
                                         {
                                             checkThirdColumn = true;
-                                            tmpLocationX = 0;
-                                            tmpLocationX2 = 560;
-                                            fileExtentionPoint = 400;
+                                            tmpLocationY = 0;
+                                            controlLocationX = 560;
+                                            labelLocationX = 400;
                                         }
                                     } while
                                         (
