@@ -2107,8 +2107,8 @@ namespace ModernUI
         */
         private void sendCommand(int currentProgMode)
         {
-            int counter = 0;
-            int counter2 = 0;
+            int spinCount = 0;
+            int retryCount = 0;
             bool stopProcessTrigger = false;
             bool sendRequest = true;
             String previousCommand = null;
@@ -2154,7 +2154,7 @@ namespace ModernUI
             {
                 if (_commsMode == CommsMode.Programming)
                 {
-                    counter = 0;
+                    spinCount = 0;
 
                     //Write the command and its value to the device
                     if (_validationMode != ValidationMode.None)
@@ -2179,18 +2179,18 @@ namespace ModernUI
                     {
                         _commsMode = CommsMode.Reading;
 
-                        // counter2 counts retries for a single ask command, so it restarts only
-                        // when the command differs from the previous one.
+                        // Retries are counted per ask command, so the count restarts only when the
+                        // command differs from the previous one.
                         if (previousCommand != askCommand[GlobalIndex])
                         {
-                            counter2 = 0;
+                            retryCount = 0;
                             stopProcessTrigger = false;
                         }
 
                         // The "Sent:" line is logged only on the first try of a command, so
                         // retries do not repeat it in the display.
                         String sentCommand = askCommand[GlobalIndex];
-                        if (rtbDisplay.InvokeRequired && counter2 == 0)
+                        if (rtbDisplay.InvokeRequired && retryCount == 0)
                         {
                             rtbDisplay.BeginInvoke(new Action(() => rtbDisplay.AppendText("Sent: " + sentCommand + "\n")));
                             rtbDisplay.BeginInvoke(new Action(() => rtbDisplay.Find(sentCommand)));
@@ -2205,9 +2205,9 @@ namespace ModernUI
                 // The timeout is measured in loop spins, not time. After 100000 spins without the
                 // event handler switching the mode back, the current element is treated as having
                 // no response.
-                counter++;
+                spinCount++;
                 //If there is no response from the device
-                if (counter > 100000)
+                if (spinCount > 100000)
                 {
                    
                     emptyResponse = true;
@@ -2215,21 +2215,21 @@ namespace ModernUI
                     if (_validationMode == ValidationMode.None)
                     {
                         // Without validation (Read), an element is retried with a 300 ms pause
-                        // between tries. When counter2 reaches 10 the next timeout stops the whole
-                        // read and reports that the device is not responding.
+                        // between tries. When retryCount reaches 10 the next timeout stops the
+                        // whole read and reports that the device is not responding.
                         if (stopProcessTrigger == false)
                         {
-                            counter = 0;
+                            spinCount = 0;
                             _commsMode = CommsMode.Programming;
                             //Terminate after ten attempts
-                            if (counter2 == 10)
+                            if (retryCount == 10)
                             {
                                 stopProcessTrigger = true;
-                                counter2 = 0;
+                                retryCount = 0;
                             }
 
                             System.Threading.Thread.Sleep(300);
-                            counter2 += 1;
+                            retryCount += 1;
                         }
                         else
                         {
@@ -2252,20 +2252,20 @@ namespace ModernUI
                     //If there is validtion, program all and validate each parameter using their ask command
                     else
                     {
-                        // With validation (Program), an element is retried only until counter2
+                        // With validation (Program), an element is retried only until retryCount
                         // reaches 3. The next timeout marks the element, logs it and moves on to
                         // the next one instead of stopping.
                         if (stopProcessTrigger == false)
                         {
-                            counter = 0;
+                            spinCount = 0;
                             System.Threading.Thread.Sleep(300);
                             _commsMode = CommsMode.Programming;
-                            if (counter2 == 3)
+                            if (retryCount == 3)
                             {
                                 stopProcessTrigger = true;
-                                counter2 = 0;
+                                retryCount = 0;
                             }
-                            counter2 += 1;
+                            retryCount += 1;
                         }
                         //No Response and Move onto next
                         else
