@@ -226,7 +226,7 @@ namespace ModernUI
 
                 //convert each set of 2 characters to a byte
                 //and add to the array
-                comBuffer[i / 2] = (byte)Convert.ToByte(msg.Substring(i, 2), 16);
+                comBuffer[i / 2] = Convert.ToByte(msg.Substring(i, 2), 16);
 
             //return the array
             return comBuffer;
@@ -239,7 +239,6 @@ namespace ModernUI
         /// </summary>
         private string ByteArrayToString(byte[] comByte, bool displayAsHex, int length)
         {
-            string returnMessage;
             int num = 1;
 
             //create a new string builder to construct the message
@@ -255,8 +254,7 @@ namespace ModernUI
                         break;
                     returnString.Append((char)singleByte);
                 }else{
-                    returnMessage = string.Format("{0:X2}", singleByte);
-                    returnString.Append(returnMessage);
+                    returnString.Append(string.Format("{0:X2}", singleByte));
                     num++;
                     if (num > length)
                         break;
@@ -464,7 +462,7 @@ namespace ModernUI
                         
                         // In Hex mode incoming data is read and thrown away, which clears the
                         // input buffer without raising any event.
-                        string dataBytes = comPort.ReadExisting();
+                        comPort.ReadExisting();
                     }
                     catch (Exception) { }
                     break;

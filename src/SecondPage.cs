@@ -1341,7 +1341,6 @@ namespace ModernUI
             // Every page starts in this list. A page is removed once one of its controls is found
             // highlighted, so resetButtonColor only restores pages with no flagged control.
             List<String> buttonTempList = new List<string>();
-            buttonTempList.Clear();
             Control parentControl;
             String noResponseCommand = null;
 
@@ -1418,8 +1417,7 @@ namespace ModernUI
 
             if (noResponseCommand != null)
             {
-                messageHandler msgValidate = new messageHandler();
-                msgValidate.load(noResponseCommand, "The above elements received an invalid response", true);
+                msg.load(noResponseCommand, "The above elements received an invalid response", true);
             }
         }
 
@@ -1654,9 +1652,7 @@ namespace ModernUI
          */
         private String filterMapResponse(String mapResponse)
         {
-            String trimmedResponse = "";
-
-            trimmedResponse = mapResponse;
+            String trimmedResponse = mapResponse;
 
             while (trimmedResponse.IndexOf("\r") != -1)
             {
@@ -1685,9 +1681,7 @@ namespace ModernUI
         /// </summary>
         private String retrieveMapCommand(String mapResponse)
         {
-            String trimmedResponse = "";
-
-            trimmedResponse = mapResponse;
+            String trimmedResponse = mapResponse;
 
             while (trimmedResponse.IndexOf("\r") != -1)
             {
@@ -2235,7 +2229,6 @@ namespace ModernUI
                         {
                             highlightElement(_progMode, false);
                             terminate = true;
-                            messageHandler myCommandHandler = new messageHandler();
                             MessageBox.Show("Check if " + cboPortName + " connected to device and the device is Power ON!", "No response", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                             if (progressSpinner.InvokeRequired)
@@ -2741,7 +2734,6 @@ namespace ModernUI
                 String tempBinString;
                 if (tempString.ToLower().IndexOf("analog") != -1)
                 {
-                    tempString = string.Empty;
                     tempString = "Analog BitMap  [";
                     // Adding 16 forces a five-digit binary string for values 0 to 15, so indices 1
                     // to 4 exist. For example 5 + 16 = 21 = "10101" gives 1:On 2:Off 3:On 4:Off,
@@ -2762,7 +2754,6 @@ namespace ModernUI
                 }
                 else if (tempString.ToLower().IndexOf("digital") != -1)
                 {
-                    tempString = string.Empty;
                     tempString = "Digital Bitmap [";
                     // Adding 256 forces nine binary digits for values 0 to 255. For example 6 +
                     // 256 = 262 = "100000110" gives 1:Off 2:On 3:On, with the rest Off; index 8 is
