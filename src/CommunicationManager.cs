@@ -149,13 +149,13 @@ namespace ModernUI
         /// </summary>
         public void WriteHexString(string hexString)
         {
-            byte[] _hexString = HexToByte(hexString);
+            byte[] hexBytes = HexToByte(hexString);
             try
             {
                 if (!comPort.IsOpen)
                     comPort.Open();
 
-                comPort.Write(_hexString, 0, _hexString.Length);
+                comPort.Write(hexBytes, 0, hexBytes.Length);
             }
             catch (Exception) {  }
         }

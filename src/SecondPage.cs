@@ -1716,7 +1716,7 @@ namespace ModernUI
         /// </summary>
         private void sendCommandWithoutValidation(Boolean writeToFile)
         {
-            List<String> method = new List<String>();
+            List<String> command = new List<String>();
             List<Boolean> isChanged = new List<Boolean>();
 
             buttonEnable(false);
@@ -1748,35 +1748,35 @@ namespace ModernUI
                 switch (_progMode)
                 {
                     case ProgMode.TextBox:
-                        method = textCmd;
+                        command = textCmd;
                         isChanged = isTextChanged;
                         break;
 
                     case ProgMode.ComboBox:
-                        method = comboCmd;
+                        command = comboCmd;
                         isChanged = isComboChanged;
                         break;
 
                     case ProgMode.Numeric:
-                        method = numericCmd;
+                        command = numericCmd;
                         isChanged = isNumericChanged;
                         break;
 
                     case ProgMode.Toggle:
-                        method = toggleCmd;
+                        command = toggleCmd;
                         isChanged = isToggleChanged;
                         break;
                 }
 
-                while (GlobalIndex < method.Count && terminate == false)
+                while (GlobalIndex < command.Count && terminate == false)
                 {
                     // Writing to a file always includes every element. Writing to the device sends
                     // only changed ones.
                     if (isChanged[GlobalIndex] || writeToFile)
                     {
-                        writeCmd(writeToFile, method[GlobalIndex] + extractValue((int)_progMode));
+                        writeCmd(writeToFile, command[GlobalIndex] + extractValue((int)_progMode));
                         highlightElement(_progMode, true);
-                        rtbDisplay.AppendText("Sent: " + method[GlobalIndex] + extractValue((int)_progMode) + "\n");
+                        rtbDisplay.AppendText("Sent: " + command[GlobalIndex] + extractValue((int)_progMode) + "\n");
                     }
 
                     GlobalIndex++;
@@ -2108,7 +2108,7 @@ namespace ModernUI
             String previousCommand = null;
             emptyResponse = false;
 
-            List<String> method = new List<String>();
+            List<String> command = new List<String>();
             List<String> askCommand = new List<String>();
             List<Boolean> isChanged = new List<Boolean>();
 
@@ -2117,25 +2117,25 @@ namespace ModernUI
             {
                 case ProgMode.TextBox:
                     askCommand = textAsk;
-                    method = textCmd;
+                    command = textCmd;
                     isChanged = isTextChanged;
                     break;
 
                 case ProgMode.ComboBox:
                     askCommand = comboAsk;
-                    method = comboCmd;
+                    command = comboCmd;
                     isChanged = isComboChanged;
                     break;
 
                 case ProgMode.Numeric:
                     askCommand = numericAsk;
-                    method = numericCmd;
+                    command = numericCmd;
                     isChanged = isNumericChanged;
                     break;
 
                 case ProgMode.Toggle:
                     askCommand = toggleAsk;
-                    method = toggleCmd;
+                    command = toggleCmd;
                     isChanged = isToggleChanged;
                     break;
             }
@@ -2157,7 +2157,7 @@ namespace ModernUI
                         {
                             sendRequest = true;
 
-                            writeCmd(false, method[GlobalIndex] + extractValue((int)_progMode));
+                            writeCmd(false, command[GlobalIndex] + extractValue((int)_progMode));
 
                             System.Threading.Thread.Sleep(300);
                             highlightElement(_progMode, true);
