@@ -282,7 +282,7 @@ namespace ModernUI
                     _lastCmd = msg;
                     if (cmdEvent != null)
                     {
-                        // Ignored as it was when the receive thread waited here and caught it.
+                        // A failing handler is ignored, so it cannot stop the UI thread.
                         try { cmdEvent(this, cmdEventArgs); }
                         catch (Exception) { }
                     }
