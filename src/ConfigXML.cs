@@ -45,7 +45,7 @@ namespace ModernUI
         	MetroFramework.Controls.MetroPanel ProductPanel = new MetroFramework.Controls.MetroPanel{Location = new Point(60,90), Height = 300, Width = 200, AutoScroll = true};
 			string filename = "AProductName.xml";
 			
-			int labelheight = 0;
+			int productNumber = 0;
             int y = 10;
             string pname = null;
             // A product counts as owned only when its saved setting equals "1"; any other stored
@@ -93,17 +93,17 @@ namespace ModernUI
 	 							MetroFramework.Controls.MetroLabel currentname = new MetroFramework.Controls.MetroLabel {Text = pname, Location = new Point(10,y), AutoSize = true, Height = 20};
 	 					        ProductPanel.Controls.Add(currentname);
 
-                                MetroFramework.Controls.MetroToggle currenttoggle = new MetroFramework.Controls.MetroToggle { Name = "toggle" + labelheight, Location = new Point(90, y + 2), Width = 60, Height = 15, Checked = paramvalue };
+                                MetroFramework.Controls.MetroToggle currenttoggle = new MetroFramework.Controls.MetroToggle { Name = "toggle" + productNumber, Location = new Point(90, y + 2), Width = 60, Height = 15, Checked = paramvalue };
 	 					        ProductPanel.Controls.Add(currenttoggle);
 	 					        // Toggles are appended in product order, so index i here matches
 	 					        // node Product i when saving.
 	 					        toggleList.Add(currenttoggle);
 
 	 					        y += 25;
-                                labelheight++;
+                                productNumber++;
 								
                	 			}
-               	 			while(reader.ReadToNextSibling("Product" + labelheight));
+               	 			while(reader.ReadToNextSibling("Product" + productNumber));
                	 		}
                 	}
                 }
@@ -118,7 +118,7 @@ namespace ModernUI
  				this.Controls.Add(button1);	
               	// Saving walks exactly this many products, so it must match the number of toggles
               	// built above.
-              	maxProductNumber = labelheight;
+              	maxProductNumber = productNumber;
  				filestream.Close();
              	filestream.Dispose();
              	reader.Close();
